@@ -158,7 +158,7 @@ public class Common
         }
     }
 
-    public static string FormatSeconds(float elapsed, bool withMilisec)
+    public static string FormatSeconds(float elapsed, bool withMilisec = false)
     {
         int d = (int)(elapsed * 100.0f);
         int minutes = d / (60 * 100);

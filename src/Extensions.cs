@@ -34,6 +34,8 @@ public  enum AdType
     SMARTBANNER = 5
 }
 
+public class PluginProps
+{
 /// <summary>
 /// Values are explicit ints so stored or passed-through outcomes keep their meaning if members are
 /// reordered.
@@ -49,6 +51,7 @@ public enum InAppType : int
 	InAppBuyed = 6,
 	InAppRefound = 7
 
+}
 }
 
 /// <summary>

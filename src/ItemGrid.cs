@@ -23,6 +23,15 @@ public class ItemGrid : MonoBehaviour {
 	void Update () {
 	}
 
+	/// <summary>
+	/// A tap on the item plays its table: through the Loading scene, as MainScript goes back.
+	/// </summary>
+	void OnClick(){
+		GlobalVariables.Instance.TableToLoad = _tableName;
+		GlobalVariables.Instance.currentLoadingScene = 2;
+		Application.LoadLevel(GlobalVariables.Instance.scenes[0]);
+	}
+
 	public void setItem(){
         // 0 means no best time is stored, and the label is cleared. Otherwise the label text is
         // used as the format template, so call this once per item.

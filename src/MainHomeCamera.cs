@@ -76,7 +76,7 @@ public class MainHomeCamera : MonoBehaviour
 		}
 		
         //fill tableselectiongrid
-        for (int i = 0; i < atlasTables.spriteList.Count - 1; i++)
+        for (int i = 0; i < atlasTables.spriteList.Count; i++)
         {
             // The sprite named "testing.mhx" never gets an item.
             if(atlasTables.spriteList[i].name != "testing.mhx"){
@@ -103,6 +103,21 @@ public class MainHomeCamera : MonoBehaviour
 
         switchDisplay();
         
+    }
+
+    /// <summary>
+    /// The menu buttons: a panel, then a difficulty that leads to the table selection.
+    /// </summary>
+    public void showPanel(enumPanelToDisplay panel)
+    {
+        PanelToDisplay = panel;
+        switchDisplay();
+    }
+
+    public void selectDifficulty(GlobalVariables.enumDifficulty difficulty)
+    {
+        GlobalVariables.Instance.currentDifficulty = difficulty;
+        showPanel(enumPanelToDisplay.TableSelection);
     }
 
     /// <summary>

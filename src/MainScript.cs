@@ -573,8 +573,8 @@ public class MainScript : MonoBehaviour
     }
     
     /// <summary>
-    /// Shown after the remove-ads panel closes. The best time was already saved in GameWin, so
-    /// finishedTime now equals the stored value and is not strictly faster.
+    /// Shown after the remove-ads panel closes. A record was already saved in GameWin, so
+    /// finishedTime then equals the stored value.
     /// </summary>
     public void showGoodJobAfterRemoveAds() {
         NGUIRemoveAds.SetActiveRecursively(false);
@@ -584,7 +584,7 @@ public class MainScript : MonoBehaviour
         bool isBestTime = false;
         if (best == 0) {
             isBestTime = true;
-        } else if (finishedTime < best) {
+        } else if (finishedTime <= best) {
             isBestTime = true;
         }
 

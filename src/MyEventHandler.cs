@@ -41,7 +41,7 @@ public class MyEventHandler : EventHandler
 
 		// "0" is not bought and "2" is refunded. Any other state, including unknown ones, counts
 		// as bought.
-		PluginProps.InAppType inapptype = data.purchaseState=="0" ? PluginProps.InAppType.InAppNotBuyed : data.purchaseState=="2" ? PluginProps.InAppType.RefundedBuying : PluginProps.InAppType.InAppBuyed;
+		PluginProps.InAppType inapptype = data.purchaseState=="0" ? PluginProps.InAppType.InAppNoPayment : data.purchaseState=="2" ? PluginProps.InAppType.InAppRefound : PluginProps.InAppType.InAppBuyed;
 		bool valid = inapptype==PluginProps.InAppType.InAppBuyed;
 		if(valid && data.productId == GlobalVariables.Instance.androidInAppPurchaseName)
 		{

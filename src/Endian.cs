@@ -1,0 +1,20 @@
+/// <summary>
+/// Layout files are big-endian and BinaryReader reads little-endian: these swap the bytes.
+/// </summary>
+public class Endian
+{
+    public static ushort SwapUInt16(ushort v)
+    {
+        return (ushort)((v >> 8) | (v << 8));
+    }
+
+    public static uint SwapUInt32(uint v)
+    {
+        return (v >> 24) | ((v >> 8) & 0xFF00) | ((v << 8) & 0xFF0000) | (v << 24);
+    }
+
+    public static short SwapInt16(short v)
+    {
+        return (short)SwapUInt16((ushort)v);
+    }
+}
