@@ -507,10 +507,20 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Vector2[] uv = new Vector2[0];
+        internal MeshFilter user;
     }
+    /// <summary>mesh is this filter's own copy, made on first use (a clone's too).</summary>
     public class MeshFilter : Component
     {
-        public Mesh mesh = new Mesh();
+        Mesh own;
+        public Mesh mesh
+        {
+            get
+            {
+                if (own == null || own.user != this) own = new Mesh { uv = own == null ? new Vector2[0] : own.uv, user = this };
+                return own;
+            }
+        }
     }
     public class Renderer : Component
     {
