@@ -34,7 +34,7 @@ public class FingerGestures : MonoBehaviour
         {
             Vector2 d0 = touches[0].position - last[0], d1 = touches[1].position - last[1];
             float pinch = Vector2.Distance(touches[0].position, touches[1].position) - Vector2.Distance(last[0], last[1]);
-            if (System.Math.Abs(pinch) > 0.5f)
+            if (System.Math.Abs(pinch) > 0.01f)
             {
                 if (OnPinchMove != null) OnPinchMove(touches[0].position, touches[1].position, pinch);
             }

@@ -286,11 +286,7 @@ public class GameTests
         Play.Restart(data);
         Play.Game();
         Assert.False(GlobalVariables.Instance.soundActivated);
-        StringWriter output = new StringWriter();
-        System.Console.SetOut(output);
-        Host.TapTile(Play.FreePair()[0].index);
-        System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.DoesNotContain("sound:", output.ToString());
+        Assert.DoesNotContain("sound:", Play.Output(() => Host.TapTile(Play.FreePair()[0].index)));
     }
 
     [Fact]

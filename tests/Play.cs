@@ -50,10 +50,20 @@ public static class Play
         Host.Run(0.3f);
         if (Scenes.Buttons["tuto-close"].objects[0].activeInHierarchy) Press("tuto-close");
         MainScript main = Camera.main.GetComponent<MainScript>();
-        for (int i = 0; i < 600 && !main.canClickTiles(); i++) Host.Run(Host.Frame);
-        Host.Run(0.5f);
-        Assert.Empty(Engine.Errors);
+        Settle();
         return main;
+    }
+
+    /// <summary>Runs frames until the camera has come to rest.</summary>
+    public static void Settle()
+    {
+        Vector3 last = Vector3.one * -1000;
+        for (int i = 0; i < 900 && !(Camera.main.GetComponent<TBDragOrbitNix>().started && Camera.main.transform.position == last); i++)
+        {
+            last = Camera.main.transform.position;
+            Host.Run(Host.Frame);
+        }
+        Assert.Empty(Engine.Errors);
     }
 
     public static TileScript[] Tiles()
@@ -80,5 +90,16 @@ public static class Play
     public static string Label(string name)
     {
         return UnityEngine.Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>().First(l => l.name == name).text;
+    }
+
+    /// <summary>What the program prints while it does something.</summary>
+    public static string Output(Action action)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
     }
 }
