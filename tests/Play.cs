@@ -44,7 +44,7 @@ public static class Play
     /// <summary>From Home: a difficulty and a table, then the tutorial closed and the intro done.</summary>
     public static MainScript Game(string difficulty = "easy", string table = "all fours")
     {
-        Press("play");
+        if (Shown("PanelHome")) Press("play");
         Press(difficulty);
         Press(table);
         Host.Run(0.3f);
