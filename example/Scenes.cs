@@ -68,7 +68,9 @@ public static class Scenes
     {
         GameObject go = Obj(name);
         go.tag = "MainCamera";
-        return Add<Camera>(go);
+        Camera cam = Add<Camera>(go);
+        cam.cullingMask = ~(1 << 8);
+        return cam;
     }
 
     static Camera UICamera(GameObject root)
@@ -197,6 +199,10 @@ public static class Scenes
         GameObject place = Obj("PositionCamera");
         place.transform.position = new Vector3(0, 40, 0);
         place.transform.rotation = Quaternion.Euler(90, 0, 0);
+
+        GameObject border = Obj("Border");
+        border.transform.position = new Vector3(-1.35f, 0, 23);
+        Add<BoxCollider>(border).size = new Vector3(30, 0.2f, 1);
 
         GameObject tile = Engine.Prefab(Obj("TilePrefab"));
         BoxCollider box = Add<BoxCollider>(tile);

@@ -305,4 +305,72 @@ public class GameTests
         Assert.Equal(expected.ToArray(), saved);
         Assert.Equal(142 * 2 + 2, saved.Length);
     }
+
+    [Fact]
+    public void SeasonsAndFlowersMatchWithinTheirGroupOnly()
+    {
+        Play.Start();
+        Play.Game();
+        TileScript a = Play.Tiles()[0], b = Play.Tiles()[1];
+        int[][] cases = { new[] { 5, 5, 1 }, new[] { 5, 6, 0 }, new[] { 35, 38, 1 }, new[] { 39, 42, 1 }, new[] { 38, 39, 0 }, new[] { 34, 35, 0 } };
+        foreach (int[] c in cases)
+        {
+            a.TileID = c[0];
+            b.TileID = c[1];
+            Assert.Equal(c[2] == 1, a.equal(b));
+        }
+    }
+
+    [Fact]
+    public void TheBorderBlocksTapsForTenFramesAndATapOnNothingClearsTheSelection()
+    {
+        Play.Start();
+        MainScript main = Play.Game();
+        TileScript tile = Play.FreePair()[0];
+        Host.Tap(Camera.main.WorldToScreenPoint(GameObject.Find("Border").transform.position));
+        Assert.True(main.canClickOnTile > 0);
+        Host.TapTile(tile.index);
+        Assert.False(tile.selected);
+        Host.Run(0.4f);
+        Host.TapTile(tile.index);
+        Assert.True(tile.selected);
+        Host.Tap(new Vector2(2, 2));
+        Assert.False(tile.selected);
+    }
+
+    [Fact]
+    public void TheTutorialShowsForTheFirstThreeGamesAndEscapeClosesItFirst()
+    {
+        Play.Start();
+        Play.Press("play");
+        Play.Press("easy");
+        Play.Press("all fours");
+        Assert.True(Play.Shown("NGUITuto"));
+        Assert.True(GameObject.Find("TutoPage1").activeSelf);
+        Host.Key(KeyCode.Escape);
+        Host.Run(0.3f);
+        Assert.False(Play.Shown("NGUITuto"));
+        Assert.False(Play.Shown("NGUIPause"));
+        Play.Press("restart");
+        Play.Press("tuto-close");
+        Play.Press("restart");
+        Assert.True(Play.Shown("NGUITuto"));
+        Play.Press("tuto-close");
+        Play.Press("restart");
+        Assert.False(Play.Shown("NGUITuto"));
+    }
+
+    [Theory]
+    [InlineData(800, 480)]
+    [InlineData(480, 800)]
+    public void TheCameraBacksOffUntilTheBoardFits(int width, int height)
+    {
+        Play.Start(SystemLanguage.English, width, height);
+        Play.Game();
+        Rect screen = Camera.main.pixelRect;
+        foreach (TileScript t in Play.Tiles())
+            Assert.True(screen.Contains(Camera.main.WorldToScreenPoint(t.transform.position)));
+        Screen.width = 800;
+        Screen.height = 480;
+    }
 }
