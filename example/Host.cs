@@ -54,7 +54,8 @@ public static class Host
 
     public static IEnumerable<string> ButtonNames()
     {
-        return Scenes.Buttons.Where(b => b.Value.objects.Any(o => o != null && o.activeInHierarchy)).Select(b => b.Key)
+        return Scenes.Buttons.Where(b => b.Value.objects.Any(o => o != null && o.activeInHierarchy))
+            .Select(b => b.Key + (b.Value.objects.Any(o => o != null && o.activeInHierarchy && o.GetComponent<UIButton>().isEnabled) ? "" : " (disabled)"))
             .Concat(TableItems().Select(i => i.TableName));
     }
 
@@ -67,12 +68,18 @@ public static class Host
         Engine.Step(Frame);
     }
 
-    /// <summary>Taps the top of tile N where the main camera shows it.</summary>
+    /// <summary>Taps the top of tile N where the main camera shows it, on a part no other tile hides.</summary>
     public static string TapTile(int n)
     {
         GameObject[] pieces = MainScript.pieces;
         if (pieces == null || n < 0 || n >= pieces.Length || pieces[n] == null) return "no tile " + n;
-        Tap(Camera.main.WorldToScreenPoint(pieces[n].transform.position + Vector3.up * 0.55f));
+        Vector3 top = pieces[n].transform.position + Vector3.up * 0.55f, p = Camera.main.WorldToScreenPoint(top);
+        for (int i = 0; i < 25; i++)
+        {
+            Vector3 q = Camera.main.WorldToScreenPoint(top + new Vector3((i % 5 - 2) * 0.45f, 0, (i / 5 - 2) * 0.65f));
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(q), out RaycastHit hit) && hit.collider.gameObject == pieces[n]) { p = q; break; }
+        }
+        Tap(p);
         return null;
     }
 
@@ -121,6 +128,7 @@ public static class Host
     public static Dictionary<string, string> Snapshot()
     {
         Dictionary<string, string> s = new Dictionary<string, string> { { "scene", Engine.CurrentScene } };
+        if (Camera.main != null && Engine.CurrentScene == "Game") s["camera"] = Camera.main.transform.position + " turned " + Camera.main.transform.eulerAngles;
         foreach (GameObject w in Scenes.Watched)
             if (w != null && w.activeInHierarchy) s["shown " + w.name] = "";
         foreach (UILabel l in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>())

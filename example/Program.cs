@@ -55,7 +55,6 @@ public static class Program
                 case "state":
                     Console.WriteLine(string.Join("\n", Host.Snapshot().Select(kv => kv.Key + (kv.Value == "" ? "" : ": " + kv.Value))));
                     Console.WriteLine(Host.Tiles());
-                    Console.WriteLine("camera " + Camera.main.transform.position);
                     break;
                 case "quit": Application.Quit(); break;
                 default: error = "unknown command " + w[0]; break;
