@@ -100,7 +100,7 @@ public static class Scenes
     {
         Begin();
         Add<CameraLoadingScene>(MainCamera("Camera").gameObject);
-        if (IOSLocalNotif.Instance == null) Add<IOSLocalNotif>(Obj("IOSLocalNotif"));
+        Add<IOSLocalNotif>(Obj("IOSLocalNotif"));
     }
 
     static void Home()

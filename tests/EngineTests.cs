@@ -15,7 +15,7 @@ public class EngineTests
         Host.Run(0.2f);
         Assert.Equal("Game", Engine.CurrentScene);
         Assert.Equal(-1, GlobalVariables.Instance.currentLoadingScene);
-        Assert.NotNull(IOSLocalNotif.Instance);
+        Assert.Single(Object.FindObjectsOfType(typeof(IOSLocalNotif)));
         Engine.Pause(true);
         Engine.Pause(false);
         Assert.Empty(Engine.Errors);
