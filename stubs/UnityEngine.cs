@@ -378,7 +378,6 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
     }
 
     public class Behaviour : Component
@@ -465,7 +464,6 @@ namespace UnityEngine
 
         public Transform root { get { return parentT == null ? this : parentT.root; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public Transform FindChild(string name) { return children.FirstOrDefault(c => c.name == name); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
@@ -524,7 +522,6 @@ namespace UnityEngine
     }
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material;
     }
     public class Rigidbody : Component
@@ -588,9 +585,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
     }
 
     public struct Ray
@@ -603,8 +597,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
-        public Vector3 point;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
@@ -619,7 +611,7 @@ namespace UnityEngine
             {
                 if (!c.enabled || !c.gameObject.activeInHierarchy || !c.Raycast(ray, out float d) || d >= best) continue;
                 best = d;
-                hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                hit = new RaycastHit { collider = c };
             }
             return hit.collider != null;
         }
@@ -682,7 +674,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -856,7 +847,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     /// <summary>The host sets each frame's input before Engine.Step; one-frame flags clear after it.</summary>
     public static class Input
@@ -867,7 +858,6 @@ namespace UnityEngine
         public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         internal static void Clear() { mouseDown = mouseUp = false; keysDown.Clear(); }
-        public static int touchCount { get { return touches.Length; } }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
