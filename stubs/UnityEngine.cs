@@ -235,13 +235,19 @@ namespace UnityEngine
             copy.transform.position = source.transform.position;
             copy.transform.rotation = source.transform.rotation;
             foreach (Component c in made)
-                for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-                    if (t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Object))
-                        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            f.SetValue(c, Remap(f.GetValue(c), map));
+                foreach (FieldInfo f in ScriptFields(c.GetType())) f.SetValue(c, Remap(f.GetValue(c), map));
             foreach (Component c in made)
                 if (Engine.built != null) Engine.built.Add(c); else Engine.Awaken(c);
             return original is GameObject ? copy : map[original];
+        }
+
+        /// <summary>The fields of a component's own class and its bases, not the engine's bookkeeping.</summary>
+        static IEnumerable<FieldInfo> ScriptFields(Type type)
+        {
+            for (Type t = type; t != typeof(Component); t = t.BaseType)
+                if (t != typeof(Behaviour) && t != typeof(MonoBehaviour))
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        yield return f;
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
@@ -269,10 +275,7 @@ namespace UnityEngine
             {
                 if (c is Transform) continue;
                 Component n = (Component)RuntimeHelpers.GetUninitializedObject(c.GetType());
-                for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
-                    if (t != typeof(Behaviour) && t != typeof(MonoBehaviour))
-                        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            f.SetValue(n, f.GetValue(c));
+                foreach (FieldInfo f in ScriptFields(c.GetType())) f.SetValue(n, f.GetValue(c));
                 if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
                 go.Attach(n);
                 map[c] = n;
