@@ -102,7 +102,7 @@ public static class Host
         Engine.Step(Frame);
     }
 
-    static Vector2 Center { get { return new Vector2(Screen.width / 2f, Screen.height / 2f); } }
+    public static Vector2 Center { get { return new Vector2(Screen.width / 2f, Screen.height / 2f); } }
 
     public static void Drag(Vector2 from, Vector2 to) { Touches(new[] { from }, new[] { to }, 10); }
 

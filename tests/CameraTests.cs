@@ -4,8 +4,6 @@ using Xunit;
 
 public class CameraTests
 {
-    static Vector2 Center { get { return new Vector2(Screen.width / 2f, Screen.height / 2f); } }
-
     [Fact]
     public void ADragPansTheCameraUntilTheBorder()
     {
@@ -13,11 +11,11 @@ public class CameraTests
         Play.Game();
         TBDragOrbitNix orbit = Camera.main.GetComponent<TBDragOrbitNix>();
         Vector3 start = orbit.IdealPanOffset;
-        Host.Drag(Center, Center + new Vector2(-100, 0));
+        Host.Drag(Host.Center, Host.Center + new Vector2(-100, 0));
         Assert.True(start + new Vector3(2, 0, 0) == orbit.IdealPanOffset);
         Host.Run(2);
         Assert.Equal(start.x + 2, Camera.main.transform.position.x, 1);
-        for (int i = 0; i < 5; i++) Host.Drag(Center, Center + new Vector2(-400, 0));
+        for (int i = 0; i < 5; i++) Host.Drag(Host.Center, Host.Center + new Vector2(-400, 0));
         Host.Run(2);
         Assert.Equal(25, orbit.IdealPanOffset.x, 3);
         Assert.Equal(25, Camera.main.transform.position.x, 1);
@@ -48,8 +46,8 @@ public class CameraTests
         Play.Start();
         Play.Game();
         TBDragOrbitNix orbit = Camera.main.GetComponent<TBDragOrbitNix>();
-        Vector2 a = Center - new Vector2(50, 0), b = Center + new Vector2(50, 0), move = new Vector2(30, 0);
-        Host.Drag(Center, Center + new Vector2(10, 0));
+        Vector2 a = Host.Center - new Vector2(50, 0), b = Host.Center + new Vector2(50, 0), move = new Vector2(30, 0);
+        Host.Drag(Host.Center, Host.Center + new Vector2(10, 0));
         Host.Touches(new[] { a, b }, new[] { a + move, b + move }, 3);
         Assert.Equal(0, orbit.IdealYaw, 3);
         Host.Run(0.5f);
@@ -63,11 +61,11 @@ public class CameraTests
         Play.Start();
         Play.Game();
         Vector3 start = Camera.main.transform.position;
-        Host.Drag(Center, Center + new Vector2(150, 80));
+        Host.Drag(Host.Center, Host.Center + new Vector2(150, 80));
         Host.Pinch(5);
         Play.Settle();
         Assert.NotEqual(start, Camera.main.transform.position);
-        Host.DoubleTap(Center);
+        Host.DoubleTap(Host.Center);
         Play.Settle();
         Assert.True(Vector3.Distance(start, Camera.main.transform.position) < 0.05f);
     }

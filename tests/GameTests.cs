@@ -132,9 +132,7 @@ public class GameTests
     {
         Play.Start();
         MainScript main = Play.Game();
-        TileScript[] pair = Play.FreePair();
-        Host.TapTile(pair[0].index);
-        Host.TapTile(pair[1].index);
+        Play.TakePair();
         string before = string.Join(",", Play.Tiles().Select(t => t.TileID).OrderBy(i => i));
         int[] ids = Play.Tiles().Select(t => t.TileID).ToArray();
 
@@ -237,9 +235,7 @@ public class GameTests
     {
         Play.Start();
         MainScript main = Play.Game();
-        TileScript[] pair = Play.FreePair();
-        Host.TapTile(pair[0].index);
-        Host.TapTile(pair[1].index);
+        Play.TakePair();
         Play.Press("hint");
         Play.Press("hint-yes");
         Play.Press("restart");
@@ -294,9 +290,7 @@ public class GameTests
     {
         string data = Play.Start();
         Play.Game();
-        TileScript[] pair = Play.FreePair();
-        Host.TapTile(pair[0].index);
-        Host.TapTile(pair[1].index);
+        Play.TakePair();
         Application.Quit();
         byte[] saved = File.ReadAllBytes(Path.Combine(data, "MySavedGame.game"));
         List<byte> expected = new List<byte>();

@@ -81,6 +81,15 @@ public static class Play
         return null;
     }
 
+    /// <summary>Taps a free matching pair, which the game removes.</summary>
+    public static TileScript[] TakePair()
+    {
+        TileScript[] pair = FreePair();
+        Host.TapTile(pair[0].index);
+        Host.TapTile(pair[1].index);
+        return pair;
+    }
+
     public static bool Shown(string name)
     {
         GameObject go = Scenes.Watched.FirstOrDefault(w => w != null && w.name == name);
