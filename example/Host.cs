@@ -133,8 +133,9 @@ public static class Host
             if (w != null && w.activeInHierarchy) s["shown " + w.name] = "";
         foreach (UILabel l in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>())
         {
-            string key = "label " + l.transform.parent?.name + "/" + l.name;
-            if (!s.ContainsKey(key)) s[key] = l.text;
+            string key = "label " + l.transform.parent?.name + "/" + l.name, each = key;
+            for (int n = 2; s.ContainsKey(each); n++) each = key + " " + n;
+            s[each] = l.text;
         }
         return s;
     }

@@ -123,7 +123,8 @@ public static class Scenes
         UIGrid grid = Add<UIGrid>(Obj("Grid", clipped));
         GameObject atlasObj = Obj("TablesAtlas");
         UIAtlas atlas = Add<UIAtlas>(atlasObj);
-        foreach (string table in new[] { "all fours.mha", "testing.mhx", "fortress.mha" })
+        // In name order, as NGUI's atlas keeps its sprites.
+        foreach (string table in new[] { "all fours.mha", "fortress.mha", "testing.mhx" })
             atlas.spriteList.Add(new UIAtlas.Sprite { name = table });
 
         GameObject item = Engine.Prefab(Obj("ItemTableSelection"));
@@ -175,10 +176,10 @@ public static class Scenes
         Add<ClickAOTD>(row.appOfDay);
         menu.NewsButton = row.share = Obj("Share", row.gameObject);
         menu.FacebookButton = row.facebook = Obj("Facebook", row.gameObject);
-        menu.GameCenterButton = row.gameCenter = Obj("GameCenter", row.gameObject);
+        menu.GameCenterButton = row.gameCenter = Press("achievements", row.gameObject, () => menu.showPanel(MainHomeCamera.enumPanelToDisplay.popupAchiev), "GameCenter");
         menu.RemoveAdsButton = row.noAds = Obj("NoAds", row.gameObject);
         Label("LabelRemoveAds", row.noAds, "Remove Ads").GetComponent<TranslationCCText>().removeAdsLabel = true;
-        row.restorePurchase = Obj("RestorePurchase", row.gameObject);
+        row.restorePurchase = Press("restore", row.gameObject, () => menu.showPanel(MainHomeCamera.enumPanelToDisplay.dialogRestorePurchases), "RestorePurchase");
         menu.promoButton = row.promo = Obj("Promo", row.gameObject);
         Add<AppOfTheDayU5>(Obj("AppOfTheDay"));
 

@@ -28,6 +28,15 @@ public class HomeTests
             Assert.Equal(new[] { next }, ShownPanels());
         }
 
+        foreach (string[] popup in new[] { new[] { "achievements", "PanelAchievOrLeaderboard" }, new[] { "restore", "DialogRestorePurchases" } })
+        {
+            Play.Press(popup[0]);
+            Assert.Equal(new[] { popup[1] }, ShownPanels());
+            Host.Key(KeyCode.Escape);
+            Host.Run(0.2f);
+            Assert.Equal(new[] { "PanelHome" }, ShownPanels());
+        }
+
         GameObject.Find("HomeCamera").SendMessage("MMUSIAListOpen");
         Host.Key(KeyCode.Escape);
         Host.Run(0.2f);
