@@ -33,9 +33,8 @@ public static class Host
     {
         if (Scenes.Buttons.TryGetValue(name, out Scenes.Button button))
         {
-            List<GameObject> shown = button.objects.Where(o => o != null && o.activeInHierarchy).ToList();
-            if (shown.Count == 0) return name + " is not shown";
-            if (!shown.Any(o => o.GetComponent<UIButton>() == null || o.GetComponent<UIButton>().isEnabled)) return name + " is disabled";
+            if (!Shown(button).Any()) return name + " is not shown";
+            if (!Enabled(button)) return name + " is disabled";
             button.call();
             Engine.Step(Frame);
             return null;
@@ -54,9 +53,20 @@ public static class Host
 
     public static IEnumerable<string> ButtonNames()
     {
-        return Scenes.Buttons.Where(b => b.Value.objects.Any(o => o != null && o.activeInHierarchy))
-            .Select(b => b.Key + (b.Value.objects.Any(o => o != null && o.activeInHierarchy && o.GetComponent<UIButton>().isEnabled) ? "" : " (disabled)"))
+        return Scenes.Buttons.Where(b => Shown(b.Value).Any())
+            .Select(b => b.Key + (Enabled(b.Value) ? "" : " (disabled)"))
             .Concat(TableItems().Select(i => i.TableName));
+    }
+
+    static IEnumerable<GameObject> Shown(Scenes.Button button)
+    {
+        return button.objects.Where(o => o != null && o.activeInHierarchy);
+    }
+
+    /// <summary>A button takes a press when one of its shown objects is enabled.</summary>
+    static bool Enabled(Scenes.Button button)
+    {
+        return Shown(button).Any(o => o.GetComponent<UIButton>() == null || o.GetComponent<UIButton>().isEnabled);
     }
 
     public static void Tap(Vector2 p)
