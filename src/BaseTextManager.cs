@@ -155,6 +155,10 @@ public class BaseTextManager : MonoBehaviour {
 				key = null;
 			}
 		}
+		if (key != null && text != null)
+		{
+			textTable.Add(key, text);
+		}
 		reader.Close();
 		
 		return true;

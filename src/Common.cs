@@ -294,7 +294,7 @@ public class Common
     {
         for (int i = arr.Length - 1; i > 0; i--)
         {
-            int r = UnityEngine.Random.Range(0, i);
+            int r = UnityEngine.Random.Range(0, i + 1);
             int tmp = arr[i];
             arr[i] = arr[r];
             arr[r] = tmp;
@@ -324,6 +324,10 @@ public class Common
     {
         try
         {
+            if (Screen.dpi == 0)
+            {
+                return false;
+            }
             float screenWidthInInches = Screen.width / Screen.dpi;
             float screenHeightInInches = Screen.height / Screen.dpi;
 

@@ -76,7 +76,7 @@ public class MainHomeCamera : MonoBehaviour
 		}
 		
         //fill tableselectiongrid
-        for (int i = 0; i < atlasTables.spriteList.Count - 1; i++)
+        for (int i = 0; i < atlasTables.spriteList.Count; i++)
         {
             // The sprite named "testing.mhx" never gets an item.
             if(atlasTables.spriteList[i].name != "testing.mhx"){

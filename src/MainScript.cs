@@ -191,6 +191,9 @@ public class MainScript : MonoBehaviour
         }
         
 		// Undo history does not carry over between games.
+        foreach (Transform child in removedContainer.transform) {
+            Destroy(child.gameObject);
+        }
 		piecesRemoved = new ArrayList();
 		SavedGameFile = Application.persistentDataPath + "/MySavedGame.game";
         instance = this;
@@ -884,8 +887,7 @@ public class MainScript : MonoBehaviour
 
         while (true)
         {
-            // Random.value can return 1.0, and in that case rnd equals max.
-            int rnd = (int)(Random.value * max);
+            int rnd = Random.Range(0, max);
             TileScript tile = pieces[rnd].GetComponent<TileScript>();
 
             if (tile.TileID == -1)
@@ -1242,7 +1244,10 @@ public class MainScript : MonoBehaviour
 
         
 		GrayTiles();
-        AvailableShuffles--;
+        // The retries below belong to the same press, which spends one shuffle.
+        if (trycount == 0) {
+            AvailableShuffles--;
+        }
         if (AvailableShuffles == 0) { 
             for (int i = 0; i < LabelHints.Length; i++) {
                 LabelShuffles[i].GetComponent<UILabel>().color = new Color(255, 255, 255, 255);
@@ -1253,6 +1258,9 @@ public class MainScript : MonoBehaviour
         }
 
         // Undo history is discarded after a shuffle, and the back buttons are disabled to match.
+        foreach (Transform child in removedContainer.transform) {
+            Destroy(child.gameObject);
+        }
         piecesRemoved.Clear();
 
         for (int i = 0; i < backButton.Length; i++) {
@@ -1474,6 +1482,10 @@ public class MainScript : MonoBehaviour
     /// the board in x and z, and its own height is kept.
     /// </summary>
     public void positionCameraRepere() {
+        if (repere1 != null) {
+            Destroy(repere1);
+            Destroy(repere2);
+        }
         repere1 = new GameObject();
         repere1.name = "repere1";
 		repere1.transform.position = new Vector3(minX,maxY,minZ);

@@ -15,7 +15,7 @@ public class MainTableSelectionScript : MonoBehaviour
     void Start()
     {
         //fill tableselectiongrid
-        for (int i = 0; i < atlas.spriteList.Count - 1; i++)
+        for (int i = 0; i < atlas.spriteList.Count; i++)
         {
             GameObject newTableSelection = Instantiate(prefabItemTableSelection) as GameObject;
             ItemGrid itemGridScript = newTableSelection.GetComponent<ItemGrid>();

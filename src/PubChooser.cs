@@ -55,7 +55,11 @@ public static class PubChooser
         try
         {
             // At 480 dpi, a 1080x1920 screen measures 2.25 × 4 inches. The diagonal is about 4.59,
-            // which is below 6, so it is a phone.
+            // which is below 6, so it is a phone. An unknown dpi (0) counts as a phone too.
+            if (Screen.dpi == 0)
+            {
+                return false;
+            }
             float horizontal = Screen.width / Screen.dpi;
             float vertical = Screen.height / Screen.dpi;
             double diagonal = Mathf.Sqrt((horizontal * horizontal) + (vertical * vertical));

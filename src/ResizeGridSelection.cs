@@ -27,8 +27,8 @@ public class ResizeGridSelection : MonoBehaviour {
 
 	void Update(){
 		// The layout is reapplied only when this width-to-height value changes, not every frame.
-		if (ratioScreen != Screen.width / Screen.height) {
-			ratioScreen = Screen.width / Screen.height;
+		if (ratioScreen != (float)Screen.width / Screen.height) {
+			ratioScreen = (float)Screen.width / Screen.height;
 			setOrientation();
 		}
 	}
@@ -82,6 +82,6 @@ public class ResizeGridSelection : MonoBehaviour {
 			grid.maxPerLine = 3;
 			grid.Reposition();
 		}
-		ratioScreen = Screen.width / Screen.height;
+		ratioScreen = (float)Screen.width / Screen.height;
 	}
 }

@@ -70,7 +70,7 @@ public class TranslationCCText : MonoBehaviour
                     GetComponent<UILabel>().font = Foo96px;
                     if (recolorMeIfFoo)
                     {
-                        GetComponent<UILabel>().color = new Color(72f, 160f, 255f);
+                        GetComponent<UILabel>().color = new Color(72f / 255f, 160f / 255f, 255f / 255f);
                     }
                 }
             }
@@ -81,7 +81,7 @@ public class TranslationCCText : MonoBehaviour
                     GetComponent<UILabel>().font = Foo96px;
                     if (recolorMeIfFoo)
                     {
-                        GetComponent<UILabel>().color = new Color(72f, 160f, 255f);
+                        GetComponent<UILabel>().color = new Color(72f / 255f, 160f / 255f, 255f / 255f);
                     }
                 }
             }
@@ -92,7 +92,7 @@ public class TranslationCCText : MonoBehaviour
                     GetComponent<UILabel>().font = Foo96px;
                     if (recolorMeIfFoo)
                     {
-                        GetComponent<UILabel>().color = new Color(72f, 160f, 255f);
+                        GetComponent<UILabel>().color = new Color(72f / 255f, 160f / 255f, 255f / 255f);
                     }
                 }
             }
@@ -103,7 +103,7 @@ public class TranslationCCText : MonoBehaviour
                     GetComponent<UILabel>().font = Foo96px;
                     if (recolorMeIfFoo)
                     {
-                        GetComponent<UILabel>().color = new Color(72f, 160f, 255f);
+                        GetComponent<UILabel>().color = new Color(72f / 255f, 160f / 255f, 255f / 255f);
                     }
                 }
             }
@@ -127,7 +127,7 @@ public class TranslationCCText : MonoBehaviour
                 GetComponent<UILabel>().font = DefaultFont;
                 if (recolorMeIfFoo)
                 {
-                    GetComponent<UILabel>().color = new Color(72f, 160f, 255f);
+                    GetComponent<UILabel>().color = new Color(72f / 255f, 160f / 255f, 255f / 255f);
                 }
             }
             // The label's existing text is the lookup key, so this must run only once. A second

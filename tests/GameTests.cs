@@ -216,6 +216,9 @@ public class GameTests
         Host.Run(0.3f);
         Assert.True(Play.Shown("NGUIAskNoMoreMatches"));
         Assert.Equal("3 Shuffle(s) left", Play.Label("LabelShuffleLeft"));
+        // No order of these two faces makes a match: the retries still spend one shuffle.
+        Play.Press("shuffle-yes");
+        Assert.Equal(2, main.AvailableShuffles);
 
         Play.Start();
         main = Play.Game();

@@ -55,13 +55,32 @@ public class HomeTests
         string data = Play.Start();
         Common.saveBestTimeTable("all fours", 83.4f);
         Play.Restart(data);
+        // A table named after testing.mhx ends the atlas.
+        Engine.LoadScene("Home");
+        UIAtlas atlas = GameObject.Find("TablesAtlas").GetComponent<UIAtlas>();
+        atlas.spriteList.Add(new UIAtlas.Sprite { name = "zebra.mha" });
+        Host.Run(0.5f);
         Play.Press("play");
         Play.Press("easy");
-        ItemGrid[] items = Host.TableItems().OrderBy(i => i.transform.localPosition.x).ToArray();
-        Assert.Equal(new[] { "all fours", "fortress" }, items.Select(i => i.TableName));
+        ItemGrid[] items = Host.TableItems().OrderBy(i => i.TableName).ToArray();
+        Assert.Equal(new[] { "all fours", "fortress", "zebra" }, items.Select(i => i.TableName));
         Assert.Equal("ALL FOURS", items[0].UILabelTableName.GetComponent<UILabel>().text);
         Assert.Equal("01:23", items[0].UILabelUnder.GetComponent<UILabel>().text);
         Assert.Equal("", items[1].UILabelUnder.GetComponent<UILabel>().text);
+
+        // The other version's grid filler keeps every sprite, testing.mhx too.
+        MainTableSelectionScript other = new GameObject("OtherGrid").AddComponent<MainTableSelectionScript>();
+        other.grid = new GameObject("OtherGridItems").AddComponent<UIGrid>();
+        other.atlas = atlas;
+        other.prefabItemTableSelection = Camera.main.GetComponent<MainHomeCamera>().prefabItemTableSelection;
+        Host.Run(Host.Frame);
+        Assert.Equal(4, other.grid.transform.childCount);
+
+        // From one landscape shape to another, the main camera takes the new aspect.
+        Screen.width = 640;
+        Host.Run(Host.Frame);
+        Assert.Equal(640f / 480, Camera.main.aspect, 4);
+        Screen.width = 800;
     }
 
     [Fact]

@@ -45,6 +45,7 @@ public class LanguageTests
         UILabel label = go.AddComponent<UILabel>();
         label.text = "Play";
         TranslationCCText t = go.AddComponent<TranslationCCText>();
+        t.DefaultFont = go.AddComponent<UIFont>();
         t.FontJap = go.AddComponent<UIFont>();
         t.Foo96px = go.AddComponent<UIFont>();
         t.removeAdsLabel = removeAds;
@@ -68,8 +69,13 @@ public class LanguageTests
         Play.Start(SystemLanguage.Russian);
         label = Label(false, true, 50);
         Assert.Equal(label.GetComponent<TranslationCCText>().Foo96px, label.font);
-        Assert.True(label.color == new Color(72f, 160f, 255f));
+        Assert.True(label.color == new Color(72f / 255f, 160f / 255f, 1f));
         Assert.Equal(1f, label.transform.localScale.x);
+
+        Play.Start(SystemLanguage.German);
+        label = Label(false, true, 100);
+        Assert.Equal(label.GetComponent<TranslationCCText>().DefaultFont, label.font);
+        Assert.True(label.color == new Color(72f / 255f, 160f / 255f, 1f));
 
         Play.Start(SystemLanguage.Thai);
         label = Label(false, false, 100);
