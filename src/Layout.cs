@@ -25,25 +25,25 @@ ms.Seek(skipc,SeekOrigin.Current);
 int cnt=read.ReadByte();
 coords=new Coord[cnt];
 for(int i=0;i<cnt;i++){
-int xfu=Endian.SwapInt16(read.ReadInt16());
-int zmu=Endian.SwapInt16(read.ReadInt16());
-int per=Endian.SwapInt16(read.ReadInt16());
+int fileX=Endian.SwapInt16(read.ReadInt16());
+int fileZ=Endian.SwapInt16(read.ReadInt16());
+int layer=Endian.SwapInt16(read.ReadInt16());
 Coord coord=new Coord();
 coords[i]=coord;
 coord.i=i;
-// With xfu 40 and per 0, x is 40/40 × 2.1 − 15 = −12.9. Each per level lowers y by 1.1.
-coord.x=(xfu+per*6)/40.0f*2.1f-15.0f;
-coord.y=-per*1.1f; 
-coord.z=(zmu-per*6)/50.0f*3.1f-20.0f;
+// With fileX 40 and layer 0, x is 40/40 × 2.1 − 15 = −12.9. Each layer lowers y by 1.1.
+coord.x=(fileX+layer*6)/40.0f*2.1f-15.0f;
+coord.y=-layer*1.1f; 
+coord.z=(fileZ-layer*6)/50.0f*3.1f-20.0f;
 
-coord.d=new Lock[6];
+coord.locks=new Lock[6];
 for(int l=0;l<5;l++){
 int lc=read.ReadByte();
-coord.d[l]=new Lock();
-coord.d[l].count=lc;
-coord.d[l].file=new int[lc];
+coord.locks[l]=new Lock();
+coord.locks[l].count=lc;
+coord.locks[l].tiles=new int[lc];
 for(int j=0;j<lc;j++){
-coord.d[l].file[j]=read.ReadByte();
+coord.locks[l].tiles[j]=read.ReadByte();
 }
 }
 }
@@ -52,13 +52,13 @@ ms.Close();
 }
 public class Lock{
 public int count;
-public int[] file;
+public int[] tiles;
 }
 public class Coord{
 public int i;
 public float x;
 public float y;
 public float z;
-public Lock[] d;
+public Lock[] locks;
 }
 }

@@ -34,15 +34,15 @@ public class TileScript : MonoBehaviour
     }
 
     bool isFree(bool unpairedOnly) {
-        if (anyLeft(coord.d[2], unpairedOnly)) {
+        if (anyLeft(coord.locks[2], unpairedOnly)) {
             return false;
         }
-        return !anyLeft(coord.d[0], unpairedOnly) || !anyLeft(coord.d[1], unpairedOnly);
+        return !anyLeft(coord.locks[0], unpairedOnly) || !anyLeft(coord.locks[1], unpairedOnly);
     }
 
     bool anyLeft(Layout.Lock l, bool unpairedOnly) {
         for (int j = 0; j < l.count; j++) {
-            GameObject other = MainScript.pieces[l.file[j]];
+            GameObject other = MainScript.pieces[l.tiles[j]];
             if (other != null && (!unpairedOnly || other.GetComponent<TileScript>().e)) {
                 return true;
             }

@@ -28,8 +28,8 @@ public class LayoutTests
             for (int l = 0; l < 5; l++)
             {
                 int n = r.ReadByte();
-                Assert.Equal(n, c.d[l].count);
-                for (int j = 0; j < n; j++) Assert.Equal(r.ReadByte(), c.d[l].file[j]);
+                Assert.Equal(n, c.locks[l].count);
+                for (int j = 0; j < n; j++) Assert.Equal(r.ReadByte(), c.locks[l].tiles[j]);
             }
         }
     }
