@@ -642,7 +642,7 @@ public class MainScript : MonoBehaviour
         int n = pieces.Length;
         for (int i = 0; i < n; i++) {
             if (pieces[i] != null) {
-                pieces[i].GetComponent<TileScript>().e = true;
+                pieces[i].GetComponent<TileScript>().unpaired = true;
                 pieces[i].GetComponent<TileScript>().TileID = -1;
             }
         }
@@ -656,7 +656,7 @@ public class MainScript : MonoBehaviour
     private bool smartShuffle(int c)
     {
 
-        // Every tile starts unassigned: e is true and TileID is -1.
+        // Every tile starts unassigned: unpaired is true and TileID is -1.
         clearPieces();
         Stack<Pair> deck = buildDeck(c);
         while (removePair(deck)) ;
@@ -666,7 +666,7 @@ public class MainScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Assigns one pair and marks both tiles as taken (e = false), so isFreeSmartShuffle ignores
+    /// Assigns one pair and marks both tiles as taken (unpaired = false), so isFreeSmartShuffle ignores
     /// them for the next pick. Returns false to stop the loop when an odd number of tiles remain,
     /// or when fewer than two free tiles are available.
     /// </summary>
@@ -677,20 +677,19 @@ public class MainScript : MonoBehaviour
         {
             return false;
         }
-        Stack<TileScript> FB = getFreeBlocList();
-        int count = FB.Count;
-        if (count < 2)
+        Stack<TileScript> freeTiles = getFreeBlocList();
+        if (freeTiles.Count < 2)
         {
             return false;
         }
-        TileScript tile1 = FB.rand();
-        TileScript tile2 = FB.rand();
+        TileScript tile1 = freeTiles.rand();
+        TileScript tile2 = freeTiles.rand();
         // When more tile pairs are drawn than the deck holds, the deck empties and rand() throws,
         // so `maximum` must match the layout's tile count.
         Pair pair = deck.rand();
 
-        tile1.e = false;
-        tile2.e = false;
+        tile1.unpaired = false;
+        tile2.unpaired = false;
 
         tile1.TileID = pair.a;
         tile2.TileID = pair.b;
@@ -756,7 +755,7 @@ public class MainScript : MonoBehaviour
         for (int i = 0; i < max; ++i)
         {
             TileScript tile = pieces[i].GetComponent<TileScript>();
-            if (tile.e)
+            if (tile.unpaired)
             {
                 remaining++;
             }
@@ -770,17 +769,17 @@ public class MainScript : MonoBehaviour
     /// </summary>
     private Stack<TileScript> getFreeBlocList()
     {
-        Stack<TileScript> FB = new Stack<TileScript>();
+        Stack<TileScript> freeTiles = new Stack<TileScript>();
         int max = pieces.Length;
         for (int i = 0; i < max; ++i)
         {
             TileScript tile = pieces[i].GetComponent<TileScript>();
-            if (tile.e && tile.isFreeSmartShuffle())
+            if (tile.unpaired && tile.isFreeSmartShuffle())
             {
-                FB.Add(tile);
+                freeTiles.Add(tile);
             }
         }
-        return FB;
+        return freeTiles;
     }
 
     /// <summary>
@@ -796,19 +795,19 @@ public class MainScript : MonoBehaviour
             //Special for tests
             pieces[0].GetComponent<TileScript>().TileID = 1;
             pieces[0].GetComponent<TileScript>().selected = false;
-            pieces[0].GetComponent<TileScript>().e = true;
+            pieces[0].GetComponent<TileScript>().unpaired = true;
 
             pieces[1].GetComponent<TileScript>().TileID = 1;
             pieces[1].GetComponent<TileScript>().selected = false;
-            pieces[1].GetComponent<TileScript>().e = true;
+            pieces[1].GetComponent<TileScript>().unpaired = true;
 
             pieces[2].GetComponent<TileScript>().TileID = 2;
             pieces[2].GetComponent<TileScript>().selected = false;
-            pieces[2].GetComponent<TileScript>().e = true;
+            pieces[2].GetComponent<TileScript>().unpaired = true;
 
             pieces[3].GetComponent<TileScript>().TileID = 3;
             pieces[3].GetComponent<TileScript>().selected = false;
-            pieces[3].GetComponent<TileScript>().e = true;
+            pieces[3].GetComponent<TileScript>().unpaired = true;
             return;
         }
         //end check
@@ -863,7 +862,7 @@ public class MainScript : MonoBehaviour
         } else {
             randomShuffle(0);
         }
-        // The pairing shuffle leaves assigned tiles with e false, so every tile is flagged back
+        // The pairing shuffle leaves assigned tiles with unpaired false, so every tile is flagged back
         // before play.
         showAll();
     }
@@ -873,7 +872,7 @@ public class MainScript : MonoBehaviour
         int max = pieces.Length;
         for (int i = 0; i < max; i++)
         {
-            pieces[i].GetComponent<TileScript>().e = true;
+            pieces[i].GetComponent<TileScript>().unpaired = true;
         }
     }
 
@@ -1071,13 +1070,13 @@ public class MainScript : MonoBehaviour
         tile.SetActiveRecursively(true);
         pieces[tile.GetComponent<TileScript>().index] = tile;
         tile.GetComponent<TileScript>().coord = layout.coords[tile.GetComponent<TileScript>().index];
-        tile.GetComponent<TileScript>().e = true;
+        tile.GetComponent<TileScript>().unpaired = true;
         tile.transform.parent = null;
 
         tile = (GameObject)piecesRemoved[piecesRemoved.Count - 2];
         tile.SetActiveRecursively(true);
         pieces[tile.GetComponent<TileScript>().index] = tile;
-        tile.GetComponent<TileScript>().e = true;
+        tile.GetComponent<TileScript>().unpaired = true;
         tile.GetComponent<TileScript>().coord = layout.coords[tile.GetComponent<TileScript>().index];
         tile.transform.parent = null;
 

@@ -14,7 +14,7 @@ public class TileScript : MonoBehaviour
     /// <summary>
     /// False once smartShuffle has given the tile its pair.
     /// </summary>
-    public bool e = true;
+    public bool unpaired = true;
 
     private int tileID = -1;
     public int TileID {
@@ -43,7 +43,7 @@ public class TileScript : MonoBehaviour
     bool anyLeft(Layout.Lock l, bool unpairedOnly) {
         for (int j = 0; j < l.count; j++) {
             GameObject other = MainScript.pieces[l.tiles[j]];
-            if (other != null && (!unpairedOnly || other.GetComponent<TileScript>().e)) {
+            if (other != null && (!unpairedOnly || other.GetComponent<TileScript>().unpaired)) {
                 return true;
             }
         }
