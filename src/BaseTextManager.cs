@@ -176,8 +176,7 @@ public class BaseTextManager : MonoBehaviour {
 			string value = textTable[key];
 			if (value.Length > 0)
 			{
-                key = value.Replace("\\n", "\n");
-                return key;
+                return value.Replace("\\n", "\n");
 
 			}
 			

@@ -131,15 +131,15 @@ public class Common
 
     public static void scaleGuiTexture(GUITexture guiTexture)
     {
-	float width = (float)Screen.width / (float)320;
-        float height = (float)Screen.height / (float)480;        
+	float width = (float)Screen.width / 320;
+        float height = (float)Screen.height / 480;        
         Rect rect = guiTexture.pixelInset;
 
-        rect.width = (int)((float)rect.width * width);
-        rect.height = (int)((float)rect.height * height);
+        rect.width = (int)(rect.width * width);
+        rect.height = (int)(rect.height * height);
 
-        rect.x = (int)((float)rect.x * width);
-        rect.y = (int)((float)rect.y * height);
+        rect.x = (int)(rect.x * width);
+        rect.y = (int)(rect.y * height);
 
         guiTexture.pixelInset = rect;
 
@@ -149,8 +149,8 @@ public class Common
     {        
         if (guiTexture.transform.position.y != 1)
         {
-            float currentRatio = (float)((float)Screen.width / (float)Screen.height);
-	    float offsetratio = ((float)currentRatio / 0.6666667f);
+            float currentRatio = (float)Screen.width / Screen.height;
+	    float offsetratio = currentRatio / 0.6666667f;
             
             Vector3 newpos = new Vector3(guiTexture.transform.position.x, guiTexture.transform.position.y / offsetratio, guiTexture.transform.position.z);
 
@@ -305,8 +305,8 @@ public class Common
     public static Vector3 GetWorldPos(Vector2 screenPos)
     {
         Ray ray = Camera.main.ScreenPointToRay(screenPos);
-        float camY = ray.origin.z;
-        float t = -camY / ray.direction.z;
+        float camZ = ray.origin.z;
+        float t = -camZ / ray.direction.z;
         return ray.GetPoint(t);
     }
 

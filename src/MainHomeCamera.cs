@@ -85,7 +85,7 @@ public class MainHomeCamera : MonoBehaviour
                 itemGridScript.UISlicedSprite.GetComponent<UISlicedSprite>().spriteName = atlasTables.spriteList[i].name;
                 // The prefab's own UIPanel is removed so the item is drawn by the enclosing
                 // clipped panel.
-                UIPanel panel = ((Component) newTableSelection.transform).GetComponent<UIPanel>();
+                UIPanel panel = newTableSelection.transform.GetComponent<UIPanel>();
                 Destroy(panel);
                 newTableSelection.transform.parent = TableSelectionGrid.transform;
                 newTableSelection.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);

@@ -545,7 +545,7 @@ public class MainScript : MonoBehaviour
         }
 
         LabelTxtWinTime.gameObject.SetActive(false);
-        LabelTxtWinTime.text = Common.FormatSeconds(finishedTime); ;
+        LabelTxtWinTime.text = Common.FormatSeconds(finishedTime);
         LabelTxtWinTime.gameObject.SetActive(true);
 
         Common.addGameWonCount();

@@ -25,7 +25,7 @@ public class MainTableSelectionScript : MonoBehaviour
             // Provisional x only. grid.Reposition sets the real layout.
             newTableSelection.transform.localPosition = new Vector3(135 * (i + 1), 0, 0);
             // "foo.mha" or "foo.mhx" becomes "foo".
-            itemGridScript.TableName = atlas.spriteList[i].name.Replace(".mhx", string.Empty).Replace(".mha", string.Empty); ;
+            itemGridScript.TableName = atlas.spriteList[i].name.Replace(".mhx", string.Empty).Replace(".mha", string.Empty);
         }
         grid.Reposition();
     }

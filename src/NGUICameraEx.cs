@@ -11,23 +11,20 @@ public class NGUICameraEx : MonoBehaviour
 		float baseratio = 5f/3;
 		float baseresize = 800f;
 		
-        float ratio = 1f;
-        float ratio1 = 1f;
-        float ratio2 = 1f;
+        float screenRatio = 1f;
+        float size = 1f;
 		
         if(Screen.width>Screen.height)
         {
-           ratio = baseratio;
-           ratio1 = Screen.width/(float)Screen.height;
-		   ratio2 = ((baseresize/((float)Screen.width))*(ratio1/ratio));
+           screenRatio = Screen.width/(float)Screen.height;
+		   size = ((baseresize/Screen.width)*(screenRatio/baseratio));
 	    }
 		else
 		{
-           ratio = baseratio;
-		   ratio1 = Screen.height/(float)Screen.width;
-		   ratio2 = ((baseresize/((float)Screen.height))*(ratio1/ratio));
+		   screenRatio = Screen.height/(float)Screen.width;
+		   size = ((baseresize/Screen.height)*(screenRatio/baseratio));
 		}
-        GetComponent<Camera>().orthographicSize = ratio2;
+        GetComponent<Camera>().orthographicSize = size;
 	}
 	
 	

@@ -21,7 +21,7 @@ public class RatioFix : MonoBehaviour
 
         float targetaspect = 16.0f / 9.0f;
 
-        float windowaspect = (float)resolutions[resolutions.Length - 1].width / (float)resolutions[resolutions.Length - 1].height;
+        float windowaspect = (float)resolutions[resolutions.Length - 1].width / resolutions[resolutions.Length - 1].height;
         float scaleheight = windowaspect / targetaspect;
         Camera[] camArray = FindObjectsOfType(typeof(Camera)) as Camera[];
 

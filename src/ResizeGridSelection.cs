@@ -42,14 +42,14 @@ public class ResizeGridSelection : MonoBehaviour {
 					c.aspect = 5f/3f;  //1.6666666f
 				}
 			}
-			Camera.main.aspect = (float)Screen.width / (float)Screen.height;
+			Camera.main.aspect = (float)Screen.width / Screen.height;
 		} else {
 			foreach ( Camera c in Camera.allCameras){
 				if (c != Camera.main && c.tag != "HomeCam"){
 					c.aspect = 3f/5f;  //0.6f
 				}
 			}
-			Camera.main.aspect = (float)Screen.width / (float)Screen.height;
+			Camera.main.aspect = (float)Screen.width / Screen.height;
 		}
 		
 		if (Screen.width > Screen.height) {

@@ -68,11 +68,11 @@ public class TBDragOrbitNix
 	}
 
     private float computeRatio(){
-        if((float)Screen.width > (float)Screen.height){return 1f;}
-       return (float)Screen.height / (float)Screen.width;
+        if(Screen.width > Screen.height){return 1f;}
+       return (float)Screen.height / Screen.width;
     }
     private float computeRatioInvert(){
-        if((float)Screen.width > (float)Screen.height){return (float)Screen.height / (float)Screen.width;}
+        if(Screen.width > Screen.height){return (float)Screen.height / Screen.width;}
         return 1f;
     }
 
@@ -220,16 +220,16 @@ public class TBDragOrbitNix
     /// </summary>
     public void setZoom(){
         IdealDistance = IdealDistance;
-        IdealDistance = IdealDistance / ((float)Screen.width / (float)Screen.height);
+        IdealDistance = IdealDistance / ((float)Screen.width / Screen.height);
         Apply();
     }
 
-    public void Zoom(float distance){
-        IdealDistance = IdealDistance - (distance);
+    public void Zoom(float step){
+        IdealDistance = IdealDistance - step;
     }
 
-    public void UnZoom(float distance){
-        IdealDistance = IdealDistance + distance;
+    public void UnZoom(float step){
+        IdealDistance = IdealDistance + step;
     }
 
 	void FingerGestures_OnTwoFingerDragMove(Vector2 fingerPos, Vector2 delta) 
