@@ -134,22 +134,22 @@ public class TranslationCCText : MonoBehaviour
             // run would look up the already translated string.
             if (translateMe && GetComponent<UILabel>() != null)
             {
-                string a;
+                string key;
                 // For fr and en, the remove-ads label uses a fixed key instead of its own text.
                 // Other languages still translate the label text.
                 if (removeAdsLabel && BaseTextManager.GetLang() == "fr")
                 {
-                    a = "Supprimer pub?";
+                    key = "Supprimer pub?";
                 }
                 else if (removeAdsLabel && BaseTextManager.GetLang() == "en")
                 {
-                    a = "Remove Ads?";
+                    key = "Remove Ads?";
                 }
                 else
                 {
-                    a = GetComponent<UILabel>().text;
+                    key = GetComponent<UILabel>().text;
                 }
-                GetComponent<UILabel>().text = BaseTextManager.GetText(a);
+                GetComponent<UILabel>().text = BaseTextManager.GetText(key);
             }
         }
     }
